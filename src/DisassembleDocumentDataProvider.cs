@@ -32,7 +32,7 @@ namespace Brarovo.UI.PrintTemplates.Core.Providers
                     var properties = new DisassembleDocumentProperties
                     {
                         Number = document.DocumentNumber, // Номер документа
-                        Datе = document.DateIncoming, // Дата документа
+                        Date = document.DateIncoming, // Дата документа
                         StoreFrom = document.StoreFrom, // Склад "откуда" проведения
                         StoreTo = document.StoreTo, // Склад "куда" проведения
                         Conception = document.Conception, // Концепция для документа
@@ -72,7 +72,7 @@ namespace Brarovo.UI.PrintTemplates.Core.Providers
                 var documentProperties = kvItems.Value;
 
                 model.Properties.Number = documentProperties.Number;
-                model.Properties.Date = documentProperties.Datе;
+                model.Properties.Date = documentProperties.Date;
                 model.Properties.Conception = documentProperties.Conception.ToModelConception();
                 model.Properties.Comment = documentProperties.Comment;
                 model.Properties.StoreFrom = documentProperties.StoreFrom.ToModelStore();

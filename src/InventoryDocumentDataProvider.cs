@@ -36,7 +36,7 @@ namespace Brarovo.UI.PrintTemplates.Core.Providers
                   var properties = new InventoryDocumentProperties
                   {
                       Number = document.DocumentNumber, // Номер документа
-                      Datе = document.DateIncoming, // Дата документа
+                      Date = document.DateIncoming, // Дата документа
                       Store = document.Store,
                       Conception = document.Conception, // Концепция для документа
                       Comment = document.Comment, // Комментарий для проведения документа
@@ -80,7 +80,7 @@ namespace Brarovo.UI.PrintTemplates.Core.Providers
               var documentProperties = kvItems.Value;
 
               model.Properties.Number = documentProperties.Number;
-              model.Properties.Date = documentProperties.Datе;
+              model.Properties.Date = documentProperties.Date;
               model.Properties.Conception = documentProperties.Conception.ToModelConception();
               model.Properties.Comment = documentProperties.Comment;
               model.Properties.DefaultStore = documentProperties.Store.ToModelStore();

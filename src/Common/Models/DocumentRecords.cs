@@ -22,7 +22,7 @@ namespace Brarovo.Common.Models
     public abstract class DocumentProperties
     {
         public string Number { get; set; }
-        public DateTime Datе { get; set; }
+        public DateTime Date { get; set; }
         public Conception Conception { get; set; }
         public string Comment { get; set; }
     }
