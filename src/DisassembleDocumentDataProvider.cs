@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brarovo.Common.Extensions;
 using Brarovo.Common.Models;
 using Brarovo.Common.Models.Helpers;
 using Brarovo.Framework.Common.Currency;
@@ -49,7 +48,7 @@ namespace Brarovo.UI.PrintTemplates.Core.Providers
 						Data.ProductSizeServerConstants.INSTANCE.DefaultAmountFactor,
 						document.Amount,
 						document.AmountUnit,
-						document.ContainerId.GetValueOrFakeDefault()));
+						document.ContainerId.GetValueOrDefault()));
 
 					productRecord.CostWhole = items.Sum(item => item.CostWhole);
 					productRecord.CostForOne = productRecord.Amount != 0m ? CurrencyHelper.MoneyPrecisionMoneyRound(productRecord.CostWhole / productRecord.Amount) : 0m;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Common;
-using Brarovo.Common.Extensions;
 using Brarovo.Common.Models;
 using Brarovo.Common.Models.Helpers;
 using Brarovo.Data;
@@ -108,14 +107,14 @@ namespace Brarovo.UI.PrintTemplates.Core.Providers
                   {
                       > 0 => true,
                       < 0 => false,
-                      _ => formRecord.FullAdditionCostPrice.Value.GetValueOrFakeDefault() >= 0
+                      _ => formRecord.FullAdditionCostPrice.Value.GetValueOrDefault() >= 0
                   };
                   
                   item.Excess = isExcess 
-                      ? new ModelInventoryItem.CountSumValue(formRecord.FullAdditionCount, formRecord.FullAdditionCostPrice.Value.GetValueOrFakeDefault()) 
+                      ? new ModelInventoryItem.CountSumValue(formRecord.FullAdditionCount, formRecord.FullAdditionCostPrice.Value.GetValueOrDefault()) 
                       : new ModelInventoryItem.CountSumValue();
                   item.Shortage = !isExcess
-                      ? new ModelInventoryItem.CountSumValue(-formRecord.FullAdditionCount, -formRecord.FullAdditionCostPrice.Value.GetValueOrFakeDefault()) 
+                      ? new ModelInventoryItem.CountSumValue(-formRecord.FullAdditionCount, -formRecord.FullAdditionCostPrice.Value.GetValueOrDefault()) 
                       : new ModelInventoryItem.CountSumValue();
 
                   model.Items.Add(item);

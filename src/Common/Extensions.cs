@@ -1,7 +1,0 @@
-namespace Brarovo.Common.Extensions
-{
-    public static class NullableExtensions
-    {
-        public static T GetValueOrFakeDefault<T>(this T? value) where T : struct => value ?? default;
-    }
-}
